@@ -526,6 +526,16 @@ namespace ElraNex_Csharp
                 btmClearGsm.Enabled = true;
             }
         }
+        private void btnDelGSMNumber_Click(object sender, System.EventArgs e)
+        {
+            mySMS.remove_GSM(txtNewGSM.Text);
+            Populate_list();
+        }
+        private void btnGSMDeleteSelected_Click(object sender, System.EventArgs e)
+        {
+            mySMS.remove_GSM(lstGSM.SelectedIndex);
+            Populate_list();
+        }
         private void btmClearGsm_Click(object sender, System.EventArgs e)
         {
             mySMS.clear_GSM();
@@ -743,7 +753,7 @@ namespace ElraNex_Csharp
         {
             try
             {
-                mySMS.SMS_Type.set_Type += cboType.Text;
+                mySMS.SMS_Type.add_set_Type(cboType.Text);
             }
             catch
             { }
@@ -761,7 +771,7 @@ namespace ElraNex_Csharp
             }
             try
             {
-                mySMS.SMS_Type.set_Type += cboType.Text;
+                mySMS.SMS_Type.add_set_Type(cboType.Text);
                 finds = cboType.FindString(mySMS.SMS_Type.Type);
                 if (finds < 0)
                     cboType.Items.Add(cboType.Text);
