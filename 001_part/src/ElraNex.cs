@@ -134,7 +134,7 @@ namespace com.ixrinix.NET
                 {
                     Regex digit_only_int = new Regex("[^/+?]{1}[^\\d]");
                     if (digit_only_int.IsMatch(value))
-                        value = value.Trim().PadLeft(11);
+                        value = value.Trim().Substring(0, 11);
 
                     Regex digit_only_1 = new Regex("[^\\w\\.\\-_+ ]");
                     value = digit_only_1.Replace(value, "");
@@ -268,7 +268,7 @@ namespace com.ixrinix.NET
 						}
 						else
 						{
-							m_SMS_MESSAGE = value.PadLeft(i-1);
+							m_SMS_MESSAGE = value.Substring(0, i);
 							this.SetNumChar(num_char);
 							throw new ArgumentException("Char not allowed.");
 						}
@@ -282,7 +282,7 @@ namespace com.ixrinix.NET
 				}
 				else
 				{
-					m_SMS_MESSAGE = value.PadLeft(m_SMS_MAX_CAHR);
+					m_SMS_MESSAGE = value.Substring(0, Math.Min(value.Length, m_SMS_MAX_CAHR));
 					throw new ArgumentException("Message length not allowed, type maximum 160 chracters.");
 				}
 			}
