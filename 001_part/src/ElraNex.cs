@@ -601,7 +601,7 @@ namespace com.ixrinix.NET
 									if (g >= GSM.Count)
 										break;
 
-									switch(arrayResult[1].Trim().PadLeft(4))
+									switch(arrayResult[1].Trim().Substring(0, 3))
 									{
 										case "001": GSM_Response[g] = GSM[g].ToString() + " --> -Err " + ERR_LOGIN; break;
 										case "002": GSM_Response[g] = GSM[g].ToString() + " --> -Err " + ERR_MONEY; break;
@@ -691,7 +691,7 @@ namespace com.ixrinix.NET
 							for (int g = 0; g < GSM.Count; g++)
 							{
 
-								switch(arrayResult[1].Trim().PadLeft(4))
+								switch(arrayResult[1].Trim().Substring(0, 3))
 								{
 									case "001": GSM_Response[g] = GSM[g].ToString() + " --> -Err " + ERR_LOGIN; break;
 									case "002": GSM_Response[g] = GSM[g].ToString() + " --> -Err " + ERR_MONEY; break;
