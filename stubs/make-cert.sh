@@ -8,4 +8,7 @@ if [ ! -f cert.pfx ]; then
 		-subj /CN=secure.smsgateway.example -addext subjectAltName=DNS:secure.smsgateway.example 2> /dev/null
 	openssl pkcs12 -export -legacy -in cert.pem -inkey key.pem -out cert.pfx -passout pass:
 fi
-cert-sync --user cert.pem > /dev/null
+# cert-sync files certificates of one subject under one name, so replacing an older one removes
+# the new one's file with it; the second run puts it back.
+cert-sync --quiet --user cert.pem
+cert-sync --quiet --user cert.pem
