@@ -667,6 +667,7 @@ namespace com.ixrinix.NET
 						sr.Read(_statusCode, 0, 512);
 						dataStream.Close();
 						dataStream.Dispose();
+						sr.Close();
 
 						for (int y = 0; y < _statusCode.Length; y ++)
 						{
@@ -778,6 +779,7 @@ namespace com.ixrinix.NET
 					sr.Read(_statusCode, 0, 512);
 					dataStream.Close();
 					dataStream.Dispose();
+					sr.Close();
 
 					for (int y = 0; y < _statusCode.Length; y ++)
 					{
