@@ -103,7 +103,7 @@ namespace SmsGateway
 					for (int read = 0; read < body.Length; )
 						read += stream.Read(body, read, body.Length - read);
 					string answer = Answer(Encoding.ASCII.GetString(body));
-					Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n" + answer);
+					Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n" + answer);
 					stream.Flush();
 				}
 			}
