@@ -39,7 +39,7 @@ namespace ElraNex.Tests
 		{
 			StartGateway(10000);
 			AddNumbers(7);
-			Assert.True(mySMS.Send());
+			Assert.True(mySMS.Send(), mySMS.ERR_DESCRIPTION);
 			Assert.Equal("+393331234566 --> +Ok 0", mySMS.get_Responses[6]);
 			Assert.Matches("^€ 9[.,]3$", mySMS.get_Credit);
 		}
@@ -50,7 +50,8 @@ namespace ElraNex.Tests
 			StartGateway(10000);
 			AddNumbers(2);
 			mySMS.Test = true;
-			Assert.True(mySMS.Send());
+			Assert.True(mySMS.Send(), mySMS.ERR_DESCRIPTION);
+			Assert.True(mySMS.Send(), mySMS.ERR_DESCRIPTION);
 			Assert.Equal("+393331234561 --> +Ok 0", mySMS.get_Responses[1]);
 			Assert.Equal("€ 10", mySMS.get_Credit);
 		}
@@ -69,7 +70,8 @@ namespace ElraNex.Tests
 		public void CreditIsReadInEuro()
 		{
 			StartGateway(12000);
-			Assert.Equal("€ 12", mySMS.get_Credit);
+			for (int i = 0; i < 3; i++)
+				Assert.Equal("€ 12", mySMS.get_Credit);
 		}
 
 		[Fact]
