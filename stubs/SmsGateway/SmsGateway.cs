@@ -141,10 +141,11 @@ namespace SmsGateway
 			int chars = text.Length + text.Count(c => "^{}\\[~]|€".IndexOf(c) > -1);
 			int parts = chars <= 160 ? 1 : (chars + 152) / 153;
 			string[] sent = numbers.Where(number => number != TEST_GSM).ToArray();
+			long cost = PRICE * parts * sent.Length;
 			lock (this)
 			{
-				if (PRICE * parts * sent.Length > m_CREDIT) return "-Err 002<br>";
-				m_CREDIT -= PRICE * parts * sent.Length;
+				if (cost > m_CREDIT) return "-Err 002<br>";
+				m_CREDIT -= cost;
 				if (sent.Length > 0)
 					Console.WriteLine("SMS to " + string.Join(";", sent) + " from \"" + get("smsSENDER") + "\": \"" + text + "\" (gateway "
 						+ get("smsGATEWAY") + ", type " + get("smsTYPE") + ", delivery code \"" + get("smsDELIVERY") + "\")");
