@@ -32,11 +32,12 @@ namespace ElraNex.Tests
 		}
 
 		[Fact]
-		public void WindowOpensWithItsIcon()
+		public void WindowOpensWithItsIconAndHttpsOn()
 		{
 			Assert.True(form.Visible);
 			Assert.Equal("Using ElraNex  DLL with C#", form.Text);
 			Assert.NotNull(form.Icon);
+			Assert.True(Find<CheckBox>("chkHTTPS").Checked);
 		}
 
 		[Fact]

@@ -57,11 +57,11 @@ namespace ElraNex.Tests
 		}
 
 		[Fact]
-		public void SecureSendGoesThroughHttps()
+		public void SendGoesThroughHttpWhenSecureSendIsOff()
 		{
 			StartGateway(10000);
 			AddNumbers(1);
-			mySMS.Secure_Send = true;
+			mySMS.Secure_Send = false;
 			Assert.True(mySMS.Send(), mySMS.ERR_DESCRIPTION);
 			Assert.Matches("^€ 9[.,]9$", mySMS.get_Credit);
 		}

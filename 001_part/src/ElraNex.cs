@@ -54,7 +54,7 @@ namespace com.ixrinix.NET
 		private string		m_ERR_DESCRIPTION;
 		private	bool		m_TEST;
 		private int		[]	N_CAHR = {160,306,459,612};
-		private string		m_SendURL = SEND_URL;
+		private string		m_SendURL = SECURE_SEND_URL;
 		private int			m_SMS_NUM_CHAR		= 0;
 		private int			m_SMS_NUM			= 1;
 		private int			m_SMS_MAX_CAHR		= 160;
