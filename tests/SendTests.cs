@@ -11,13 +11,13 @@ namespace ElraNex.Tests
 		private Gateway gateway;
 		private com.ixrinix.NET.ElraNex mySMS = new com.ixrinix.NET.ElraNex();
 
-		private void StartGateway(long credit)
+		private void StartGateway(long credit, string password = "secret")
 		{
 			string cert = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "cert.pfx");
-			gateway = new Gateway("demo", "secret", credit, cert);
+			gateway = new Gateway("demo", password, credit, cert);
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", gateway.Start(0));
 			mySMS.User = "demo";
-			mySMS.Password = "secret";
+			mySMS.Password = password;
 			mySMS.Sender = "ElraNex";
 			mySMS.SMS_Message = "Ciao a tutti, 5€";
 		}
@@ -72,6 +72,15 @@ namespace ElraNex.Tests
 			StartGateway(12000);
 			for (int i = 0; i < 3; i++)
 				Assert.Equal("€ 12", mySMS.get_Credit);
+		}
+
+		[Fact]
+		public void PasswordWithFormCharactersLogsIn()
+		{
+			StartGateway(10000, "se&cret+1=%");
+			AddNumbers(1);
+			Assert.True(mySMS.Send(), mySMS.ERR_DESCRIPTION);
+			Assert.Matches("^€ 9[.,]9$", mySMS.get_Credit);
 		}
 
 		[Fact]

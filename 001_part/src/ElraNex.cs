@@ -509,7 +509,7 @@ namespace com.ixrinix.NET
 			
 			Encoding encoder = new ASCIIEncoding();
 			string post;
-			string head = "smsUSER=" + m_USER + "&smsPASSWORD=" + m_PASSWORD + "&smsSENDER=" + HTMLCodific(m_SENDER);
+			string head = "smsUSER=" + HTMLCodific(m_USER) + "&smsPASSWORD=" + HTMLCodific(m_PASSWORD) + "&smsSENDER=" + HTMLCodific(m_SENDER);
 			string tail = "&smsTEXT=" + HTMLCodific(m_SMS_MESSAGE) + "&smsGATEWAY=" + m_GATE + "&smsTYPE=" + m_TYPE.Type + "&smsDELIVERY=" + HTMLCodific(this.SMS_DELIVERY);
 
             if (GSM.Count > 0)
@@ -745,7 +745,7 @@ namespace com.ixrinix.NET
 					byte[] ByteArr;
 			
 					Encoding encoder = new ASCIIEncoding();
-					string post = "smsUSER=" + m_USER + "&smsPASSWORD=" + m_PASSWORD + "&smsSENDER=TEST" + "&smsNUMBER=+11111111";
+					string post = "smsUSER=" + HTMLCodific(m_USER) + "&smsPASSWORD=" + HTMLCodific(m_PASSWORD) + "&smsSENDER=TEST" + "&smsNUMBER=+11111111";
 					post += "&smsTEXT=TEST" + "&smsGATEWAY=0" + "&smsTYPE=file.sms";
 		
 					HttpWebRequest req = (HttpWebRequest)WebRequest.Create(this.m_SendURL);
