@@ -42,6 +42,7 @@ namespace ElraNex.Tests
 			Assert.Equal("+393331234567", mySMS.Sender);
 			mySMS.Sender = "My#Shop!";
 			Assert.Equal("MyShop", mySMS.Sender);
+			Assert.Equal("%C8lite%20%C9", mySMS.HTMLCodific("Èlite É"));
 		}
 	}
 }

@@ -856,7 +856,7 @@ namespace com.ixrinix.NET
 			reserved = reserved.Replace(@"Å", "%C5");
 			reserved = reserved.Replace(@"Æ", "%C6");
 			reserved = reserved.Replace(@"Ç", "%C7");
-			reserved = reserved.Replace(@"È", "%C9");
+			reserved = reserved.Replace(@"È", "%C8");
 			reserved = reserved.Replace(@"É", "%C9");
 			reserved = reserved.Replace(@"Ë", "%CB");
 			reserved = reserved.Replace(@"Ð", "%D0");
