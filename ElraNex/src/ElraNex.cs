@@ -795,10 +795,7 @@ namespace com.ixrinix.NET
 							string[] mCreditResult = Regex.Split(mCredit, ("\\+Ok "));
 
 							//get the response value
-							string [] mCredit2 = Regex.Split(mCreditResult[1], " ");
-
-							mCredit2.Initialize();
-							mCredit2 = Regex.Split(mCreditResult[1], "<");
+							string [] mCredit2 = Regex.Split(mCreditResult[1], "<");
 							mCredit = mCredit2[0];
 							double nCr = Convert.ToDouble(mCredit2[0].ToString());
 							nCr = nCr/1000;

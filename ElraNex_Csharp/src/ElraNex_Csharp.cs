@@ -515,7 +515,7 @@ namespace ElraNex_Csharp
         }
         private void Populate_list()
         {
-            ArrayList mygsm = new ArrayList();
+            ArrayList mygsm;
             lstGSM.Items.Clear();
             btmClearGsm.Enabled = false;
             btnGSMDeleteSelected.Enabled = false;
@@ -647,7 +647,6 @@ namespace ElraNex_Csharp
             bool blnSend;
             string my_err;
             int c;
-            ElraNex TEMP;
             try
             {
                 //Send SMS
@@ -683,10 +682,6 @@ namespace ElraNex_Csharp
             {
                 MessageBox.Show(Err.Message, "ElraNex DLL", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
             }
-            TEMP = new ElraNex();
-            TEMP = mySMS;
-            mySMS = new ElraNex();
-            mySMS = TEMP;
             //Start Timer to check credit
             timer1.Enabled = true;
         }
