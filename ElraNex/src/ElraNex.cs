@@ -896,9 +896,9 @@ namespace com.ixrinix.NET
 
 	public class SMS_Send_Type
     {
-        private string m_m_Type ;
+        private string m_Type ;
 
-        private ArrayList m_m_TypeList = new ArrayList();
+        private ArrayList m_TypeList = new ArrayList();
 		
         /// <summary>
 		/// to get an ArrayList on the SMS type
@@ -906,7 +906,7 @@ namespace com.ixrinix.NET
 		/// <returns> ArrayList with the available types.  </returns>
 		public ArrayList arrayList_Type
 		{
-			get {return m_m_TypeList;}
+			get {return m_TypeList;}
 		}
 
 		/// <summary>
@@ -919,19 +919,19 @@ namespace com.ixrinix.NET
 			Regex prova = new Regex(@"^file\.\w{3,5}$");
 			if (prova.IsMatch(Value))
 			{
-				for (int o=0; o<m_m_TypeList.Count; o ++)
+				for (int o=0; o<m_TypeList.Count; o ++)
 				{
-					if (Value == m_m_TypeList[o].ToString())
+					if (Value == m_TypeList[o].ToString())
 					{
 				
-						m_m_Type = Value;
+						m_Type = Value;
 						return;
 					}
 				}
-				if (m_m_Type != Value)
+				if (m_Type != Value)
 				{
-					m_m_TypeList.Add(Value);
-						m_m_Type = Value;
+					m_TypeList.Add(Value);
+						m_Type = Value;
 						return;
 
 				}
@@ -942,15 +942,15 @@ namespace com.ixrinix.NET
 
 		public string Type
 		{
-			get {return m_m_Type;}
+			get {return m_Type;}
 		}
 
 		public SMS_Send_Type()
 		{
-			m_m_Type = "file.sms";
-			m_m_TypeList.Add(m_m_Type);
-			m_m_TypeList.Add("file.flh");
-			m_m_TypeList.Add("file.uni");
+			m_Type = "file.sms";
+			m_TypeList.Add(m_Type);
+			m_TypeList.Add("file.flh");
+			m_TypeList.Add("file.uni");
 		}
 
         ~SMS_Send_Type()
