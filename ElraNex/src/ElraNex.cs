@@ -217,7 +217,7 @@ namespace com.ixrinix.NET
 				if (value.Length>3 | value.Length<17)
 					this.m_USER=value;
 				else
-					throw new ArgumentException(value.ToString() + " is not a valid USER length.");
+					throw new ArgumentException(value + " is not a valid USER length.");
 			}
 			get { return m_USER;}
 		}
@@ -232,7 +232,7 @@ namespace com.ixrinix.NET
 				if (value.Length>3 | value.Length<17)
 					this.m_PASSWORD=value;
 				else
-					throw new ArgumentException(value.ToString() + " is not a valid PASSWORD length.");
+					throw new ArgumentException(value + " is not a valid PASSWORD length.");
 
 			}
 			get { return m_PASSWORD;}
@@ -397,7 +397,7 @@ namespace com.ixrinix.NET
 				/*verifica se il gsm è già presente*/
 				for (int i=0;i<GSM.Count;i++)
 				{
-					if (GSM[i].ToString()==new_GSM.ToString())
+					if (GSM[i].ToString()==new_GSM)
 					{
 						return ERR_DLL_DUPLICATE;
 					}
@@ -797,7 +797,7 @@ namespace com.ixrinix.NET
 							//get the response value
 							string [] mCredit2 = Regex.Split(mCreditResult[1], "<");
 							mCredit = mCredit2[0];
-							double nCr = Convert.ToDouble(mCredit2[0].ToString());
+							double nCr = Convert.ToDouble(mCredit2[0]);
 							nCr = nCr/1000;
 							mCredit = "€ "+double.Parse(nCr.ToString("###########0.00"));
 

@@ -545,10 +545,10 @@ namespace ElraNex_Csharp
         private void txtSender_LostFocus(object sender, System.EventArgs e)
         {
             mySMS.Sender = txtSender.Text.Trim();
-            if (txtSender.Text != mySMS.Sender.ToString())
+            if (txtSender.Text != mySMS.Sender)
             {
                 //show to user changed sender
-                txtSender.Text = mySMS.Sender.ToString();
+                txtSender.Text = mySMS.Sender;
                 MessageBox.Show("The sender you type is changed!", "ElraNex DLL", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 //select sender name so that user can changed it again.
                 txtSender.SelectionStart = txtSender.Text.Length;
@@ -596,7 +596,7 @@ namespace ElraNex_Csharp
             int my_gateway = 0;
             try
             {
-                my_gateway = Convert.ToInt32(txtGateway.Text.ToString().Trim());
+                my_gateway = Convert.ToInt32(txtGateway.Text.Trim());
                 if (my_gateway > 100)
                     my_gateway = 0;
                 mySMS.Gateway = my_gateway;
@@ -787,7 +787,7 @@ namespace ElraNex_Csharp
         {
             if (OFD1.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
-            string filename = OFD1.FileName.ToString();
+            string filename = OFD1.FileName;
             FileStream fstream = File.OpenRead(filename);
             byte[] arrbyte = new byte[1024];
             UTF8Encoding temp = new UTF8Encoding(true);
